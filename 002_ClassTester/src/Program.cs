@@ -1,0 +1,12 @@
+namespace ClassTester
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            var icm = new HFPCustomActions.ICMConfiguration();
+            icm.ReplayICMValue();
+
+        }
+    }
+}
