@@ -58,6 +58,7 @@ namespace Hot_Folder.Classes
                             {
                                 icmItem = new ICMItem();
                                 icmItem.CurrentICMConfigurationsPrinter = printer;
+                                icmItem.ListICMData = new ThreadSafeObservableCollection<ICMData>();
 
                                 foreach( string currfile in Directory.GetFiles(currdir) )
                                 {
