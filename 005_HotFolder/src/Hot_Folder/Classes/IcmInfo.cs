@@ -260,8 +260,9 @@ namespace Hot_Folder.Classes
             else
             {
                 //set the byte pointer to the actual description
+                //(a 'desc' tag holds a 4-byte character count before it; a 'text' tag does not)
                 tagName = new StringBuilder();
-                stream.Seek(bytePointer + 4, SeekOrigin.Begin);
+                stream.Seek(bytePointer + (tagID == "desc" ? 12 : 4), SeekOrigin.Begin);
  
                 while ((c = stream.ReadByte()) >= 0 && c < 32) { };
                 if (c < 0)
