@@ -110,7 +110,7 @@ namespace HotFolder.Branding
                 string dirKey;
                 if (dirName.ToLowerInvariant().Contains("brand."))
                 {
-                    var dirs2 = dirName.Split('\\')[0].Split('.');
+                    var dirs2 = dirName.Split(Path.DirectorySeparatorChar)[0].Split('.');
                     if (dirs2.Length == 2)
                     {
                         dirKey = dirs2[1] + "." + t.Name;
@@ -148,7 +148,7 @@ namespace HotFolder.Branding
                 string dirKey;
                 if (dirName.ToLowerInvariant().Contains("brand."))
                 {
-                    var dirs = dirName.Split('\\')[0].Split('.');
+                    var dirs = dirName.Split(Path.DirectorySeparatorChar)[0].Split('.');
                     if (dirs.Length == 2)
                     {
                         dirKey = dirs[1] + "." + t.Name;
