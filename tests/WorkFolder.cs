@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml;
 using Xunit;
 
 // Tests change the process's working folder, so they run one at a time.
@@ -17,5 +18,11 @@ static class WorkFolder
         Directory.CreateDirectory(dir);
         Directory.SetCurrentDirectory(dir);
         return dir;
+    }
+
+    /// <summary>The file's root element as compact XML, whatever the indenting it was saved with.</summary>
+    public static string Xml(string file)
+    {
+        return new XmlDocument { InnerXml = File.ReadAllText(file) }.DocumentElement.OuterXml;
     }
 }

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Xml;
 using MasterInfo;
 using Microsoft.Win32;
 using Xunit;
@@ -10,11 +9,6 @@ public class HelperMethodsTests
     public HelperMethodsTests()
     {
         Machine.Enter();
-    }
-
-    static string Xml(string file)
-    {
-        return new XmlDocument { InnerXml = File.ReadAllText(file) }.DocumentElement.OuterXml;
     }
 
     [Fact]
@@ -105,7 +99,7 @@ public class HelperMethodsTests
         Assert.Equal("Successfully created new xml attribute On in node Kiosk/System", HelperMethods.CreateXmlAttribute(k, "Kiosk/System", "On", "true"));
         Assert.Equal("Successfully set Kiosk/System", HelperMethods.SetXmlAttributeValue(k, "Kiosk/System", "On", "false"));
         Assert.Equal("<Kiosk><System On=\"false\"><Port>2</Port><Host>kiosk3</Host><Note><![CDATA[<b>]]></Note><Note><![CDATA[<i>]]></Note>"
-            + "<Mode>day<![CDATA[&]]></Mode><Empty><![CDATA[x]]></Empty></System></Kiosk>", Xml("k.xml"));
+            + "<Mode>day<![CDATA[&]]></Mode><Empty><![CDATA[x]]></Empty></System></Kiosk>", WorkFolder.Xml("k.xml"));
 
         Assert.Equal("Query Kiosk/None not found", HelperMethods.SetXmlValue(k, "Kiosk/None", "x"));
         Assert.Equal("Query Kiosk/None not found", HelperMethods.SetXmlCDataValue(k, "Kiosk/None", "x"));

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Xml;
 using IXVONO.XmlHelper;
 using Xunit;
 
@@ -16,18 +15,13 @@ public class XmlHelperTests
         WorkFolder.Enter();
     }
 
-    static string Xml(string file)
-    {
-        return new XmlDocument { InnerXml = File.ReadAllText(file) }.DocumentElement.OuterXml;
-    }
-
     [Fact]
     public void UpdateXMLValueSetsTheTextOfEveryMatch()
     {
         File.WriteAllText("c.xml", "<config><Port>1</Port><Port>2</Port><Name>a</Name></config>");
         Assert.True(helper.UpdateXMLValue("c.xml", "/config/Port", "80 & 81", XmlHelper.CDATA.NoCDATA));
         Assert.True(helper.UpdateXMLValue("c.xml", "/config/Name", "<b>", XmlHelper.CDATA.UseCDATA));
-        Assert.Equal("<config><Port>80 &amp; 81</Port><Port>80 &amp; 81</Port><Name><![CDATA[<b>]]></Name></config>", Xml("c.xml"));
+        Assert.Equal("<config><Port>80 &amp; 81</Port><Port>80 &amp; 81</Port><Name><![CDATA[<b>]]></Name></config>", WorkFolder.Xml("c.xml"));
         Assert.False(helper.UpdateXMLValue("missing.xml", "/config/Port", "1", XmlHelper.CDATA.NoCDATA));
     }
 
@@ -36,7 +30,7 @@ public class XmlHelperTests
     {
         File.WriteAllText("c.xml", "<config><net><Port>1</Port></net></config>");
         Assert.True(helper.AddXMLNode("c.xml", "config/net", "Host", "kiosk"));
-        Assert.Equal("<config><net><Port>1</Port><Host>kiosk</Host></net></config>", Xml("c.xml"));
+        Assert.Equal("<config><net><Port>1</Port><Host>kiosk</Host></net></config>", WorkFolder.Xml("c.xml"));
         string added = File.ReadAllText("c.xml");
         Assert.False(helper.AddXMLNode("c.xml", "config/net", "Port", "2"));
         Assert.Equal(added, File.ReadAllText("c.xml"));
@@ -47,7 +41,7 @@ public class XmlHelperTests
     {
         File.WriteAllText("c.xml", "<apps><app id=\"a\" on=\"0\" /><app id=\"b\" on=\"0\" /></apps>");
         Assert.True(helper.UpdateXMLAttribute("c.xml", "/apps/app", "on", "1"));
-        Assert.Equal("<apps><app id=\"a\" on=\"1\" /><app id=\"b\" on=\"1\" /></apps>", Xml("c.xml"));
+        Assert.Equal("<apps><app id=\"a\" on=\"1\" /><app id=\"b\" on=\"1\" /></apps>", WorkFolder.Xml("c.xml"));
         Assert.False(helper.UpdateXMLAttribute("missing.xml", "/apps/app", "on", "1"));
     }
 
@@ -56,7 +50,7 @@ public class XmlHelperTests
     {
         File.WriteAllText("c.xml", "<apps><app on=\"0\" /><app id=\"MNM_app\" on=\"0\" /><app id=\"mnm_2\" on=\"0\" /></apps>");
         Assert.True(helper.UpdateXMLAttribute("c.xml", "apps/app", "id", "mnm", "on", "1"));
-        Assert.Equal("<apps><app on=\"0\" /><app id=\"MNM_app\" on=\"1\" /><app id=\"mnm_2\" on=\"0\" /></apps>", Xml("c.xml"));
+        Assert.Equal("<apps><app on=\"0\" /><app id=\"MNM_app\" on=\"1\" /><app id=\"mnm_2\" on=\"0\" /></apps>", WorkFolder.Xml("c.xml"));
         Assert.False(helper.UpdateXMLAttribute("c.xml", "apps/app", "id", "zzz", "on", "1"));
     }
 
@@ -68,7 +62,7 @@ public class XmlHelperTests
         Assert.True(helper.AddNewStartupApplication(@"c:\Args.exe", "-x", "false", "true", "stop.exe", "false", 0));
         Assert.True(helper.AddNewStartupApplication(@"C:\NEW.EXE", "-y", "false", "false", "", "false", 0));
         Assert.Equal("<Applications><App Path=\"c:\\Args.exe\" Args=\"-x\" RequiresForeground=\"false\" RestartIfRunning=\"true\" StopPath=\"stop.exe\" WaitForExit=\"false\" />"
-            + "<App Path=\"c:\\a.exe\" /><App Path=\"c:\\New.exe\" RequiresForeground=\"true\" RestartIfRunning=\"false\" WaitForExit=\"true\" /><App Path=\"c:\\b.exe\" /></Applications>", Xml(Launchpad));
+            + "<App Path=\"c:\\a.exe\" /><App Path=\"c:\\New.exe\" RequiresForeground=\"true\" RestartIfRunning=\"false\" WaitForExit=\"true\" /><App Path=\"c:\\b.exe\" /></Applications>", WorkFolder.Xml(Launchpad));
     }
 
     [Fact]
@@ -76,9 +70,9 @@ public class XmlHelperTests
     {
         File.WriteAllText(Launchpad, Apps);
         Assert.True(helper.RemoveStartupApplication(@"TOOLS\A"));
-        Assert.Equal(Apps.Replace("<App Path=\"c:\\Tools\\a.exe\" />", ""), Xml(Launchpad));
+        Assert.Equal(Apps.Replace("<App Path=\"c:\\Tools\\a.exe\" />", ""), WorkFolder.Xml(Launchpad));
         Assert.True(helper.RemoveStartupApplication("zzz"));
-        Assert.Equal(Apps.Replace("<App Path=\"c:\\Tools\\a.exe\" />", ""), Xml(Launchpad));
+        Assert.Equal(Apps.Replace("<App Path=\"c:\\Tools\\a.exe\" />", ""), WorkFolder.Xml(Launchpad));
     }
 
     [Fact]
