@@ -40,7 +40,7 @@ namespace IXVONO.XmlHelper
             if (cdataMode == CDATA.UseCDATA) {
               it.Current.SetValue ("");
               XmlCDataSection cdata = xmldoc.CreateCDataSection (value); 
-              XmlNode node = xmldoc.SelectSingleNode (query);
+              XmlNode node = (XmlNode) it.Current.UnderlyingObject;
               node.AppendChild (cdata);
             } else {
               it.Current.SetValue (value);

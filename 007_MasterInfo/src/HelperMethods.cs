@@ -482,7 +482,7 @@ namespace MasterInfo
                         }
                         else
                         {
-                            outMsg = HelperMethods.SetXmlValue(file, String.Format("{0}/{1}", parentNode, element), value);
+                            outMsg = HelperMethods.SetXmlValue(file, String.Format("{0}/{1}[last()]", parentNode, element), value);
                         }
 
                         return String.Format("Successfully created new element {0} with CDATA {1}", element, value);

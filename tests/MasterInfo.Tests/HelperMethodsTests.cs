@@ -113,4 +113,12 @@ public class HelperMethodsTests
             HelperMethods.SetXmlAttributeValue(none, "Kiosk", "A", "1"), HelperMethods.CreateXmlAttribute(none, "Kiosk", "A", "1"),
         }, answer => Assert.Equal("File not found", answer));
     }
+
+    [Fact]
+    public void CreateXmlElementWithOverrideWritesTheValueIntoTheNewElement()
+    {
+        File.WriteAllText("k.xml", "<Kiosk><Server>one</Server></Kiosk>");
+        HelperMethods.CreateXmlElement(new FileInfo("k.xml"), "Kiosk", "Server", "two", false, true);
+        Assert.Equal("<Kiosk><Server>one</Server><Server>two</Server></Kiosk>", WorkFolder.Xml("k.xml"));
+    }
 }

@@ -26,6 +26,14 @@ public class XmlHelperTests
     }
 
     [Fact]
+    public void UpdateXMLValueWithCDATAGivesEveryMatchItsOneSection()
+    {
+        File.WriteAllText("c.xml", "<r><n>1</n><n>2</n></r>");
+        Assert.True(helper.UpdateXMLValue("c.xml", "/r/n", "x<y", XmlHelper.CDATA.UseCDATA));
+        Assert.Equal("<r><n><![CDATA[x<y]]></n><n><![CDATA[x<y]]></n></r>", WorkFolder.Xml("c.xml"));
+    }
+
+    [Fact]
     public void AddXMLNodeAddsAChildOnlyWhenNoneHasItsName()
     {
         File.WriteAllText("c.xml", "<config><net><Port>1</Port></net></config>");
