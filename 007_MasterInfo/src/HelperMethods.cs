@@ -591,6 +591,7 @@ namespace MasterInfo
                 if (node != null)
                 {
                     XmlCDataSection cnode = XmlDoc.CreateCDataSection(value);
+                    node.InnerXml = "";
                     node.AppendChild(cnode);
                     XmlDoc.Save(file.FullName);
                     return String.Format("Successfully set {0}", query);

@@ -96,10 +96,11 @@ public class HelperMethodsTests
 
         Assert.Equal("Successfully set Kiosk/System/Host", HelperMethods.SetXmlValue(k, "Kiosk/System/Host", "kiosk3"));
         Assert.Equal("Successfully set Kiosk/System/Mode", HelperMethods.SetXmlCDataValue(k, "Kiosk/System/Mode", "&"));
+        Assert.Equal("Successfully set Kiosk/System/Empty", HelperMethods.SetXmlCDataValue(k, "Kiosk/System/Empty", "y"));
         Assert.Equal("Successfully created new xml attribute On in node Kiosk/System", HelperMethods.CreateXmlAttribute(k, "Kiosk/System", "On", "true"));
         Assert.Equal("Successfully set Kiosk/System", HelperMethods.SetXmlAttributeValue(k, "Kiosk/System", "On", "false"));
         Assert.Equal("<Kiosk><System On=\"false\"><Port>2</Port><Host>kiosk3</Host><Note><![CDATA[<b>]]></Note><Note><![CDATA[<i>]]></Note>"
-            + "<Mode>day<![CDATA[&]]></Mode><Empty><![CDATA[x]]></Empty></System></Kiosk>", WorkFolder.Xml("k.xml"));
+            + "<Mode><![CDATA[&]]></Mode><Empty><![CDATA[y]]></Empty></System></Kiosk>", WorkFolder.Xml("k.xml"));
 
         Assert.Equal("Query Kiosk/None not found", HelperMethods.SetXmlValue(k, "Kiosk/None", "x"));
         Assert.Equal("Query Kiosk/None not found", HelperMethods.SetXmlCDataValue(k, "Kiosk/None", "x"));
