@@ -118,6 +118,7 @@ public class HelperMethodsTests
     [Fact]
     public void CreateXmlElementWithOverrideWritesTheValueIntoTheNewElement()
     {
+        WorkFolder.Enter();
         File.WriteAllText("k.xml", "<Kiosk><Server>one</Server></Kiosk>");
         HelperMethods.CreateXmlElement(new FileInfo("k.xml"), "Kiosk", "Server", "two", false, true);
         Assert.Equal("<Kiosk><Server>one</Server><Server>two</Server></Kiosk>", WorkFolder.Xml("k.xml"));
