@@ -119,10 +119,11 @@ namespace IXVONO.XmlHelper
 
         while (it.MoveNext ()) {
           // Moves onto the named attribute in no namespace; MoveToParent then returns to the
-          // element so the iterator can advance.
-          it.Current.MoveToAttribute (AttrName, "");
-          it.Current.SetValue (value);
-          it.Current.MoveToParent ();
+          // element so the iterator can advance. A match without the attribute is left as it is.
+          if (it.Current.MoveToAttribute (AttrName, "")) {
+            it.Current.SetValue (value);
+            it.Current.MoveToParent ();
+          }
         }
         xmldoc.Save (file);
         log.InfoFormat ("Successfully updated {0} attribute {1} to {2} for file {3}", query, AttrName, value, file);

@@ -47,9 +47,9 @@ public class XmlHelperTests
     [Fact]
     public void UpdateXMLAttributeChangesEveryMatch()
     {
-        File.WriteAllText("c.xml", "<apps><app id=\"a\" on=\"0\" /><app id=\"b\" on=\"0\" /></apps>");
+        File.WriteAllText("c.xml", "<apps><app id=\"a\" on=\"0\" /><app id=\"b\" on=\"0\" /><app id=\"c\">x</app></apps>");
         Assert.True(helper.UpdateXMLAttribute("c.xml", "/apps/app", "on", "1"));
-        Assert.Equal("<apps><app id=\"a\" on=\"1\" /><app id=\"b\" on=\"1\" /></apps>", WorkFolder.Xml("c.xml"));
+        Assert.Equal("<apps><app id=\"a\" on=\"1\" /><app id=\"b\" on=\"1\" /><app id=\"c\">x</app></apps>", WorkFolder.Xml("c.xml"));
         Assert.False(helper.UpdateXMLAttribute("missing.xml", "/apps/app", "on", "1"));
     }
 
