@@ -100,6 +100,7 @@ namespace HFPCustomActions
                 }
 
                 OriginalPrinterList = HelperMethods.XPathNavigatorCollection(OriginalFile.FullName, "ICMConfigurations/*");
+                OriginalPrinters.Clear();
 
                 foreach (XPathNavigator Printer in OriginalPrinterList)
                 {
@@ -118,12 +119,19 @@ namespace HFPCustomActions
 
                     Message(0, string.Format("A setting for printer {0} was found", PrinterID));
                     Dictionary<string, string> Settings = new Dictionary<string, string>();
-                    OriginalPrinters.Add(PrinterID, Settings);
+                    OriginalPrinters[PrinterID] = Settings;
 
                     XPathNodeIterator PrinterIterator = Printer.SelectDescendants(XPathNodeType.Element, false);
                     while (PrinterIterator.MoveNext())
                     {
                         OriginalPrinters[PrinterID].Add(PrinterIterator.Current.Name, PrinterIterator.Current.InnerXml);
+                    }
+
+                    if (!Settings.ContainsKey("DefaultICM"))
+                    {
+                        Message(0, string.Format("The original file for printer {0} had no DefaultICM to replay", PrinterID));
+                        OriginalPrinters.Remove(PrinterID);
+                        continue;
                     }
 
                     Message(0, string.Format("The original file for printer {0} contained {1} printer settings. DefaultICM was {2}", PrinterID, OriginalPrinters[PrinterID].Count.ToString(), OriginalPrinters[PrinterID]["DefaultICM"]));
@@ -156,7 +164,10 @@ namespace HFPCustomActions
                         Message(0, string.Format("A setting to replay for printer {0} was found", PrinterID));
 
                         XPathNodeIterator PrinterDescendantIterator = PrinterIterator.Current.CreateNavigator().Select("DefaultICM");
-                        PrinterDescendantIterator.MoveNext();
+                        if (!PrinterDescendantIterator.MoveNext())
+                        {
+                            continue;
+                        }
                         PrinterDescendantIterator.Current.InnerXml = OriginalPrinters[PrinterID]["DefaultICM"];
 
                         Message(0, string.Format("[{0}] Replaying {1} = {2}", PrinterID, "DefaultICM", OriginalPrinters[PrinterID]["DefaultICM"]));

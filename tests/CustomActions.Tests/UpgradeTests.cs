@@ -65,6 +65,13 @@ public class UpgradeTests
         Assert.Equal("glossy.icm", DefaultICM("upgraded.xml", "DS80D"));
         Assert.Equal("DS80D", new XmlDocument { InnerXml = File.ReadAllText("upgraded.xml") }.SelectSingleNode("//Printer[2]/PrinterName").InnerText);
         Assert.Contains("The original file for printer DS80 contained 6 printer settings. DefaultICM was fine.icc", config.Messages.Values);
+
+        // A printer of the upgraded file without DefaultICM keeps its content.
+        File.WriteAllText("upgraded.xml", Original.Replace("<DefaultICM>glossy.icm</DefaultICM>", ""));
+        Assert.True(new ICMConfiguration().ReplayICMValue(new FileInfo("original.xml"), new FileInfo("upgraded.xml")));
+        Assert.Equal("fine.icc", DefaultICM("upgraded.xml", "DS80"));
+        Assert.Equal("<Enabled>true</Enabled><PrinterTypes>1</PrinterTypes><PrinterName>DS80D</PrinterName><ICMFolder>DS80D</ICMFolder><PurePremium>false</PurePremium>",
+            new XmlDocument { InnerXml = File.ReadAllText("upgraded.xml") }.SelectSingleNode("//Printer[2]").InnerXml);
     }
 
     [Fact]
