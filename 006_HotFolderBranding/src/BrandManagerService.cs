@@ -16,7 +16,7 @@ namespace HotFolder.Branding
 
         private BrandManagerService()
         {
-            var path = @"../../../../Debug/" + "Branding.json";
+            var path = File.Exists("Branding.json") ? "Branding.json" : @"../../../../Debug/" + "Branding.json";
             if (File.Exists(path))
             {
                 var content = File.ReadAllText(path);

@@ -49,6 +49,12 @@ public class BrandManagerServiceTests
         Assert.Null(brands.GetResDir("None"));
         Assert.Null(brands.GetResFile(""));
         Assert.Null(brands.GetResDir(" "));
+
+        // An installed program keeps Branding.json beside its resources.
+        LayOut(null);
+        File.WriteAllText("Branding.json", "{\"Brand\":\"PIE\"}");
+        IBrandManagerService installed = (IBrandManagerService)Activator.CreateInstance(typeof(BrandManagerService), true);
+        Assert.Equal(Path.GetFullPath("Brand.PIE/logo.png"), installed.GetResFile("logo.png").FullName);
     }
 
     [Fact]
