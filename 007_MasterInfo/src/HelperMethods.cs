@@ -115,6 +115,7 @@ namespace MasterInfo
                             return line;
                         }
                     }
+                    streamReader.Close();
                     return "Keyword not found";
                 }
                 catch (Exception)
@@ -152,10 +153,12 @@ namespace MasterInfo
                             }
                             else
                             {
+                                streamReader.Close();
                                 return line;
                             }
                         }
                     }
+                    streamReader.Close();
                     return "Keyword not found";
                 }
                 catch (Exception)
@@ -623,7 +626,10 @@ namespace MasterInfo
                 var xpathIterator = XmlDoc.CreateNavigator().Select(String.Format("/{0}", query));
                 while (xpathIterator.MoveNext())
                 {
-                    xpathIterator.Current.MoveToAttribute(attributeName, "");
+                    if (!xpathIterator.Current.MoveToAttribute(attributeName, ""))
+                    {
+                        continue;
+                    }
                     xpathIterator.Current.InnerXml = value;
                     XmlDoc.Save(file.FullName);
                     return String.Format("Successfully set {0}", query);
@@ -714,6 +720,7 @@ namespace MasterInfo
                     WebResponse PT_RESP = PT_REQ.GetResponse();
                     StreamReader PT_RESP_STREAM = new StreamReader(PT_RESP.GetResponseStream());
                     string PT_RESP_STRING = PT_RESP_STREAM.ReadToEnd();
+                    PT_RESP.Close();
 
                     if (PT_RESP_STRING.Contains("success"))
                     {
@@ -743,6 +750,7 @@ namespace MasterInfo
                 WebResponse PT_RESP = PT_REQ.GetResponse();
                 StreamReader PT_RESP_STREAM = new StreamReader(PT_RESP.GetResponseStream());
                 string PT_RESP_STRING = PT_RESP_STREAM.ReadToEnd();
+                PT_RESP.Close();
 
                 if (PT_RESP_STRING.Contains("success"))
                 {
@@ -762,6 +770,7 @@ namespace MasterInfo
             WebResponse PT_RESP = PT_REQ.GetResponse();
             StreamReader PT_RESP_STREAM = new StreamReader(PT_RESP.GetResponseStream());
             string PT_RESP_STRING = PT_RESP_STREAM.ReadToEnd();
+            PT_RESP.Close();
             if (PT_RESP_STRING.Contains("success"))
             {
                 return "Clear devices successful";
@@ -799,6 +808,8 @@ namespace MasterInfo
                         string[] valNames = regKeyAppRoot.GetValueNames();
                         if (valNames.Contains(ValueName))
                             break;
+                        regKeyAppRoot.Close();
+                        regKeyAppRoot = null;
                     }
                 }
                 catch { ;}

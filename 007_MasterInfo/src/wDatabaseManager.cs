@@ -38,8 +38,9 @@ namespace MasterInfo
                 return results;
             }
         }
-        public static void ExecuteDBQuery(string query)
+        public static bool ExecuteDBQuery(string query)
         {
+            bool written = false;
             try
             {
                 SqlConnection conn = new SqlConnection(connectionString);
@@ -50,6 +51,7 @@ namespace MasterInfo
                     try
                     {
                         com.ExecuteNonQuery();
+                        written = true;
                         System.Threading.Thread.Sleep(1000);
                     }
                     catch (Exception ex) { /*error writing to database*/ }
@@ -63,6 +65,7 @@ namespace MasterInfo
                 }
             }
             catch (Exception ex) { /*error connecting to database*/ }
+            return written;
         }
     }
 }

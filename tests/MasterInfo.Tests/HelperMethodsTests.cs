@@ -25,6 +25,8 @@ public class HelperMethodsTests
         Assert.Equal("Successfully changed the key value", HelperMethods.FindRegKey(vendor, "Settings", "Port", 81, RegistryValueKind.DWord));
         Assert.Equal("81", HelperMethods.CheckRegKey(RegistryHive.LocalMachine, RegistryView.Registry64, settings, "Port"));
         Assert.Equal("Key not found", HelperMethods.FindRegKey(vendor, "Missing", "Port", 82, RegistryValueKind.DWord));
+        Assert.Equal("Key not found", HelperMethods.FindRegKey(vendor, "Settings", "Color", 82, RegistryValueKind.DWord));
+        Assert.Equal("Key name not found", HelperMethods.CheckRegKey(RegistryHive.LocalMachine, RegistryView.Registry64, settings, "Color"));
     }
 
     [Fact]
@@ -99,6 +101,7 @@ public class HelperMethodsTests
         Assert.Equal("Successfully set Kiosk/System/Empty", HelperMethods.SetXmlCDataValue(k, "Kiosk/System/Empty", "y"));
         Assert.Equal("Successfully created new xml attribute On in node Kiosk/System", HelperMethods.CreateXmlAttribute(k, "Kiosk/System", "On", "true"));
         Assert.Equal("Successfully set Kiosk/System", HelperMethods.SetXmlAttributeValue(k, "Kiosk/System", "On", "false"));
+        Assert.Equal("Query Kiosk/System/Port not found", HelperMethods.SetXmlAttributeValue(k, "Kiosk/System/Port", "On", "x"));
         Assert.Equal("<Kiosk><System On=\"false\"><Port>2</Port><Host>kiosk3</Host><Note><![CDATA[<b>]]></Note><Note><![CDATA[<i>]]></Note>"
             + "<Mode><![CDATA[&]]></Mode><Empty><![CDATA[y]]></Empty></System></Kiosk>", WorkFolder.Xml("k.xml"));
 

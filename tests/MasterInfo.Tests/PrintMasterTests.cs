@@ -57,7 +57,7 @@ public class PrintMasterTests
                 Assert.Equal("Cleared node 8: ", server.StandardOutput.ReadLine());
 
                 Assert.Empty(wDatabaseManager.ReadDBQuery("SELECT NODE_ID FROM DEVICE"));
-                wDatabaseManager.ExecuteDBQuery("DELETE FROM NODE");
+                Assert.True(wDatabaseManager.ExecuteDBQuery("DELETE FROM NODE"));
                 Assert.Equal("SELECT NODE_ID FROM DEVICE", database.StandardOutput.ReadLine());
                 Assert.Equal("DELETE FROM NODE", database.StandardOutput.ReadLine());
             }
@@ -69,5 +69,6 @@ public class PrintMasterTests
                 database.WaitForExit();
             }
         }
+        Assert.False(wDatabaseManager.ExecuteDBQuery("DELETE FROM NODE"));
     }
 }
