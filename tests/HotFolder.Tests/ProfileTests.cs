@@ -28,6 +28,7 @@ public class ProfileTests
         {
             Assert.Equal(4, v4.ProfileMajorVersion);
             Assert.Equal("Glossy", v4.ProfileDescriptionTag);
+            Assert.Equal("Dye Sublimation Printer", v4.technologyTag);
         }
     }
 
@@ -52,6 +53,11 @@ public class ProfileTests
         Assert.Equal("broken.icm", item.CurrentICMData.Name);
         Assert.Equal("", item.CurrentProfileDescription);
         Assert.Equal("", item.CurrrentProfileDate);
+
+        // A view that clears its selection leaves the printer's default profile.
+        item.CurrentICMConfigurationsPrinter = new ICMConfigurationsPrinter { DefaultICM = "fine.icc" };
+        item.CurrentICMData = null;
+        Assert.Equal("fine.icc", item.CurrentICMConfigurationsPrinter.DefaultICM);
     }
 
     [Fact]

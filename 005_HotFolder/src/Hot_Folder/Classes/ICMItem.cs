@@ -46,9 +46,10 @@ namespace Hot_Folder.Classes
                 PropChanged("CurrrentProfileDate");
                 PropChanged("CurrentProfileDescription");
 
-                if (CurrentICMConfigurationsPrinter!=null)
+                if (CurrentICMConfigurationsPrinter!=null && m_icmdata != null)
                 {
-                    // Stores the profile's file name, not its full path, as the printer's default.
+                    // Stores the profile's file name, not its full path, as the printer's default;
+                    // a cleared selection leaves the default as it is.
                     CurrentICMConfigurationsPrinter.DefaultICM = m_icmdata.Name;
                 }
             }

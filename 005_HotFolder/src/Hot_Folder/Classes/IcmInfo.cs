@@ -43,7 +43,7 @@ namespace Hot_Folder.Classes
                     case "mntr": return "Display Device profile";
                     case "prtr": return "Output Device profile";
                     case "link": return "ColorSpace Conversion profile";
-                    case "spac": return "Input Device profile";
+                    case "spac": return "ColorSpace Conversion profile";
                     case "abst": return "Abstract profile";
                     case "nmcl": return "Named colour profile";
                     default: return string.Empty;
@@ -163,7 +163,7 @@ namespace Hot_Folder.Classes
                 stream.Seek(129, SeekOrigin.Begin);
                 for (int i = 0; i < 3; i++)
                 {
-                    totalTagCount += stream.ReadByte();
+                    totalTagCount = totalTagCount << 8 | stream.ReadByte();
                 }
                 return totalTagCount;
             }
@@ -252,6 +252,13 @@ namespace Hot_Folder.Classes
  
             int Size = (tagSize[0] << 24 | tagSize[1] << 16
                 | tagSize[2] << 8 | tagSize[3]);
+ 
+            //a 'tech' tag is a signature: 4 characters after its type and 4 reserved bytes
+            if (tagID == "tech")
+            {
+                stream.Seek(bytePointer + 8, SeekOrigin.Begin);
+                return new string(new char[] { (char)stream.ReadByte(), (char)stream.ReadByte(), (char)stream.ReadByte(), (char)stream.ReadByte() });
+            }
  
             if (ProfileMajorVersion >= 4)
             {
