@@ -336,8 +336,7 @@ namespace MasterInfo
                 try
                 {
                     FileVersionInfo FVI = FileVersionInfo.GetVersionInfo(@file);
-                    string version = FVI.FileVersion;
-                    return version;
+                    return FVI.FileVersion;
                 }
                 catch
                 {
@@ -385,7 +384,6 @@ namespace MasterInfo
         public static string GetWMIManagementObjectValue(string WMIQuery, string PropertyName)
         {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(@WMIQuery);
-            string returnValue;
             try
             {
                 if (searcher != null)
@@ -394,13 +392,13 @@ namespace MasterInfo
                     {
                         return mo[PropertyName].ToString();
                     }
-                    return returnValue = "Property not found";
+                    return "Property not found";
                 }
-                return returnValue = "Object not found";
+                return "Object not found";
             }
             catch
             {
-                return returnValue = "Exception error";
+                return "Exception error";
             }
         }
 
@@ -430,8 +428,7 @@ namespace MasterInfo
                     }
                     else
                     {
-                        String r = HelperMethods.SetXmlValue(file, String.Format("/{0}/{1}", parentNode, element), value);
-                        return r;
+                        return HelperMethods.SetXmlValue(file, String.Format("/{0}/{1}", parentNode, element), value);
                     }
                 }
                 else
@@ -461,8 +458,6 @@ namespace MasterInfo
 
                     if (xe == null || CreateOverride)    // Create node if it doesnt exist OR if the user wishes to make dup nodes
                     {
-                        XmlNodeList nodeList = xDoc.SelectNodes(String.Format("/{0}/*", parentNode));
-
                         XmlNode xnode = xDoc.SelectSingleNode(parentNode);
 
                         // Create the element
@@ -495,8 +490,8 @@ namespace MasterInfo
                         if (CDATA)
                         {
                             // See if the node already exists
-                            var xpathDoc = String.Format("/{0}/{1}", parentNode, element);
-                            var xpathIterator = xDoc.CreateNavigator().Select(xpathDoc);
+                            var xpathQuery = String.Format("/{0}/{1}", parentNode, element);
+                            var xpathIterator = xDoc.CreateNavigator().Select(xpathQuery);
 
                             while (xpathIterator.MoveNext())
                             {
@@ -536,7 +531,7 @@ namespace MasterInfo
                                 }
                             }
 
-                            outMsg = HelperMethods.SetXmlValue(file, String.Format("/{0}/{1}", parentNode, element), value); ;
+                            outMsg = HelperMethods.SetXmlValue(file, String.Format("/{0}/{1}", parentNode, element), value);
                             return outMsg;
                         }
                     }
@@ -812,7 +807,7 @@ namespace MasterInfo
                         regKeyAppRoot = null;
                     }
                 }
-                catch { ;}
+                catch { }
             }
 
             try

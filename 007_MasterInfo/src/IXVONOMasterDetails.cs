@@ -7,9 +7,9 @@ namespace MasterInfo
 {
     public static class IXVONOMasterDetails
     {
-        public static IXVONOMasterDetails.DeploymentInfo DeployInfo;
-        public static IXVONOMasterDetails.MinilabInfo Minilab;
-        public static IXVONOMasterDetails.StoreConfiguration StoreConfigurationInfo;
+        public static DeploymentInfo DeployInfo;
+        public static MinilabInfo Minilab;
+        public static StoreConfiguration StoreConfigurationInfo;
         private static DirectoryInfo KioskArchivePath;
 
         static IXVONOMasterDetails()

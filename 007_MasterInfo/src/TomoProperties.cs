@@ -256,14 +256,12 @@ namespace MasterInfo
         }
         private static long CalculateSpaceUsed(DirectoryInfo dir)
         {
-            long fileSize=0;
             long totalSize = 0;
             try
             {
                 foreach (var fileIN in dir.GetFiles("*.*", SearchOption.AllDirectories))
                 {
-                    fileSize = fileIN.Length;
-                    totalSize = totalSize + fileSize;
+                    totalSize = totalSize + fileIN.Length;
                 }
                 return totalSize / 1024 / 1024;
             }
@@ -303,15 +301,15 @@ namespace MasterInfo
             foreach (var nav in list)
             {
 
-                TomoProperties.InputDevices.DigitalMediaExcludeDirs item = new InputDevices.DigitalMediaExcludeDirs();
-                item.Directory = nav.InnerXml.ToString();
+                InputDevices.DigitalMediaExcludeDirs item = new InputDevices.DigitalMediaExcludeDirs();
+                item.Directory = nav.InnerXml;
                 InputDeviceInfo.DigitalMediaExcludeList.Add(item);
             }
             list.Clear();
             list = HelperMethods.XPathNavigatorCollection(InputDevicesPath.FullName, "/InputDevices/AllowedFileTypes/*");
             foreach (var nav in list)
             {
-                string fileExtention = nav.InnerXml.ToString();
+                string fileExtention = nav.InnerXml;
                 string stype = nav.GetAttribute("type", "");
                 InputDevices.AllowedFileTypes.FileType type;
                 if (stype == "0")

@@ -24,13 +24,13 @@ namespace MasterInfo
         private static void PrinterStatusLookup()
         {
             PrinterStatus.Clear();
-            PrinterStatus.Add((Int16)1, "Other Unknown");
-            PrinterStatus.Add((Int16)2, "Unknown Status");
-            PrinterStatus.Add((Int16)3, "Idle");
-            PrinterStatus.Add((Int16)4, "Printing");
-            PrinterStatus.Add((Int16)5, "Warming Up");
-            PrinterStatus.Add((Int16)6, "Stopped Printing");
-            PrinterStatus.Add((Int16)7, "Offline");
+            PrinterStatus.Add(1, "Other Unknown");
+            PrinterStatus.Add(2, "Unknown Status");
+            PrinterStatus.Add(3, "Idle");
+            PrinterStatus.Add(4, "Printing");
+            PrinterStatus.Add(5, "Warming Up");
+            PrinterStatus.Add(6, "Stopped Printing");
+            PrinterStatus.Add(7, "Offline");
         }
 
         private static string EscapeWql(string value)
