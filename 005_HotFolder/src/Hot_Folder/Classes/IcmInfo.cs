@@ -271,7 +271,7 @@ namespace Hot_Folder.Classes
                 tagName = new StringBuilder();
                 stream.Seek(bytePointer + (tagID == "desc" ? 12 : 4), SeekOrigin.Begin);
  
-                while ((c = stream.ReadByte()) >= 0 && c < 32) { };
+                while ((c = stream.ReadByte()) >= 0 && c < 32) { }
                 if (c < 0)
                     return tagName.ToString();
                 tagName.Append((char)c);
@@ -296,8 +296,6 @@ namespace Hot_Folder.Classes
         /// <returns>Description</returns>
         private string ExtractUnicodeString(int offset)
         {
-            string retValue;
- 
             //Move to the beginning of the multilingual profile description
             stream.Seek(offset + 8, SeekOrigin.Begin);
  
@@ -338,8 +336,7 @@ namespace Hot_Folder.Classes
             byte[] ProfileStringBuffer = new byte[profileRecord.StringLength];
             stream.Seek((long)offset + profileRecord.StringOffset, SeekOrigin.Begin);
             stream.Read(ProfileStringBuffer, 0, profileRecord.StringLength);
-            retValue = System.Text.Encoding.BigEndianUnicode.GetString(ProfileStringBuffer);
-            return retValue;
+            return System.Text.Encoding.BigEndianUnicode.GetString(ProfileStringBuffer);
         }
  
         /// <summary>
