@@ -239,7 +239,7 @@ namespace IXVONO.XmlHelper
         xmldoc.Save (file);
 
 
-        log.InfoFormat ("Successfully added : {0} to {1} at position {2}", App, file, Convert.ToString (position));
+        log.InfoFormat ("Successfully added : {0} to {1} at position {2}", App, file, position);
         return true;
 
       } catch (Exception e) {

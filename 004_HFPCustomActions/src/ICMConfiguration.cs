@@ -134,7 +134,7 @@ namespace HFPCustomActions
                         continue;
                     }
 
-                    Message(0, string.Format("The original file for printer {0} contained {1} printer settings. DefaultICM was {2}", PrinterID, OriginalPrinters[PrinterID].Count.ToString(), OriginalPrinters[PrinterID]["DefaultICM"]));
+                    Message(0, string.Format("The original file for printer {0} contained {1} printer settings. DefaultICM was {2}", PrinterID, OriginalPrinters[PrinterID].Count, OriginalPrinters[PrinterID]["DefaultICM"]));
                 }
 
                 return true;
